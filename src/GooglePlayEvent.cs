@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System;
+
+[Serializable]
+public class GooglePlayEvent : UnityEngine.Events.UnityEvent { }

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Message identifiers for the interface.
+/// </summary>
+public enum Message {
+    TUTORIAL_NOT_COMPLETE
+}

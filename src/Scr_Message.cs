@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Prompt panel that is shown by filling in the title and text and then activating the object.
+/// </summary>
+public class Scr_Message : MonoBehaviour
+{
+    public Text m_title;
+    public Text m_message;
+
+    /// <summary>
+    /// Only NO_TOOLS_CRAFTED has text; any other message does nothing.
+    /// </summary>
+    public void ShowMessage(Message m)
+    {
+        if(m == Message.NO_TOOLS_CRAFTED)
+        {
+            m_title.text = "No Tools Crafted!";
+            m_message.text = "You have to craft your first tool before unlucking the Free Ore ability.";
+            gameObject.SetActive(true);
+        }
+    }
+    public void ShowTutorialMessage()
+    {
+        m_title.text = "No Tools Crafted!";
+        m_message.text = "You have to craft your first tool \n before unlocking the Free Ore ability.";
+        gameObject.SetActive(true);
+    }
+}
