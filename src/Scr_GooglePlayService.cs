@@ -193,7 +193,7 @@ public class Scr_GooglePlayService : MonoBehaviour
             PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_ID_MINER", 1, (bool success) => { });
         }
 
-        if(toolBlueprint.m_toolSpec == ToolSpec.TOOL_CRAFTABLE)
+        if(toolBlueprint.m_toolSpec == ToolSpec.WOOD_TOOL)
         {
             PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_ID_ROOKIE", 1, (bool success) => { });
         }

@@ -10,11 +10,11 @@ public class Scr_Message : MonoBehaviour
     public Text m_message;
 
     /// <summary>
-    /// Only NO_TOOLS_CRAFTED has text; any other message does nothing.
+    /// Only TUTORIAL_NOT_COMPLETE has text; any other message does nothing.
     /// </summary>
     public void ShowMessage(Message m)
     {
-        if(m == Message.NO_TOOLS_CRAFTED)
+        if(m == Message.TUTORIAL_NOT_COMPLETE)
         {
             m_title.text = "No Tools Crafted!";
             m_message.text = "You have to craft your first tool before unlucking the Free Ore ability.";

@@ -45,12 +45,12 @@ public class Scr_OreSlotMachineEmitter : MonoBehaviour {
 
 		// The values are particle counts and ore amounts, indexed by Quantity. A slot for a new
 		// enum member must be filled here or it yields zero ore.
-		m_quantitys [(int)Quantity.FIVE] = 5;
-		m_quantitys [(int)Quantity.TEN] = 10;
-		m_quantitys [(int)Quantity.FIFTEEN] = 15;
-		m_quantitys [(int)Quantity.TWENTYFIVE] = 25;
-		m_quantitys [(int)Quantity.FIFTY] = 50;
-		m_quantitys [(int)Quantity.HAHUNDRED] = 100;                                  // try to find the loot pool
+		m_quantitys [(int)Quantity.Five] = 5;
+		m_quantitys [(int)Quantity.Ten] = 10;
+		m_quantitys [(int)Quantity.Fithteen] = 15;
+		m_quantitys [(int)Quantity.TwentyFive] = 25;
+		m_quantitys [(int)Quantity.Fifty] = 50;
+		m_quantitys [(int)Quantity.OneHundred] = 100;                                  // try to find the loot pool
 
         // The pool is looked up by object name, so the scene must hold an object called
         // "LootParticlePool" with a Scr_LootParticlePool on it before Awake runs.
@@ -89,7 +89,7 @@ public class Scr_OreSlotMachineEmitter : MonoBehaviour {
         for (int i = 0; i < m_lootTypes.Count; i++)
         {
             // Loot type and quantity index are both shifted by one here. For example, a loot type
-            // of 0 with quantity index 1 adds BlockLoot 1 using m_quantitys[2] (15 if FIFTEEN sits
+            // of 0 with quantity index 1 adds BlockLoot 1 using m_quantitys[2] (15 if Fithteen sits
             // at 2). The ore is credited at once, before any particle arrives.
             m_oreInv.AddOre((BlockLoot)(m_lootTypes[i] + 1), m_quantitys[quantitys[i] + 1]);                                                //add the ores to the player
             // The mesh uses the unshifted loot type, while the count uses the same shifted

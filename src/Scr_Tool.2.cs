@@ -8,6 +8,11 @@ public enum ToolLetter
     S = 83, A = 65, B = 66, C = 67, D = 68, E = 69, F = 70
 }
 
+public enum ToolType
+{
+    None, Pickaxe, Spade, Axe
+}
+
 public enum ToolSpec
 {
     WOOD_TOOL, STONE_TOOL, COPPER_TOOL, IRON_TOOL, STEEL_TOOL, GOLD_TOOL, JADE_ENCRUSTED_TOOL,

@@ -100,12 +100,12 @@ public class Scr_Tutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts step 1 only for a plain (NONE-spec) axe blueprint while the tutorial is still at
+    /// Starts step 1 only for a plain (WOOD_TOOL-spec) axe blueprint while the tutorial is still at
     /// STEP_1.
     /// </summary>
     public void IsFirstCraft(Scr_ToolCraftBlueprint blueprint)
         {
-            if (m_playTutorial && blueprint.m_toolSpec == ToolSpec.NONE && blueprint.m_toolType == ToolType.Axe && m_currentStep == CraftTutorialStepStates.STEP_1)
+            if (m_playTutorial && blueprint.m_toolSpec == ToolSpec.WOOD_TOOL && blueprint.m_toolType == ToolType.Axe && m_currentStep == CraftTutorialStepStates.STEP_1)
             {
                 CraftTutorialStep1();
             }

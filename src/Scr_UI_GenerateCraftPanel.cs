@@ -60,7 +60,7 @@ public class Scr_UI_GenerateCraftPanel : MonoBehaviour
         string sText = amount + "/" + m_currentBlueprint.FirstIngrediantAmount.ToString();
         m_ingredientAmount1.text = sText;
         
-        if (m_currentBlueprint.m_SecondIngrediant != OreType.NONE)
+        if (m_currentBlueprint.m_SecondIngrediant != BlockLoot.None)
         {
             m_ingredientImage2.gameObject.SetActive(true);
             m_ingredientAmount2.gameObject.SetActive(true);
@@ -84,7 +84,7 @@ public class Scr_UI_GenerateCraftPanel : MonoBehaviour
             m_ingredientAmount2.gameObject.SetActive(false);
         }
 
-        if (m_currentBlueprint.m_ThirdIngrediant != OreType.NONE)
+        if (m_currentBlueprint.m_ThirdIngrediant != BlockLoot.None)
         {
             m_ingredientImage3.gameObject.SetActive(true);
             m_ingredientAmount3.gameObject.SetActive(true);
@@ -187,13 +187,13 @@ public class Scr_UI_GenerateCraftPanel : MonoBehaviour
         int amount = m_oreInventory.GetOreQuantity(blueprint.m_FirstIngrediant);
         if (amount < blueprint.FirstIngrediantAmount)
             return false;
-        if (blueprint.m_SecondIngrediant != OreType.NONE)
+        if (blueprint.m_SecondIngrediant != BlockLoot.None)
         {
             amount = m_oreInventory.GetOreQuantity(blueprint.m_SecondIngrediant);
             if (amount < blueprint.SecondIngrediantAmount)
                 return false;
         }
-        if (blueprint.m_ThirdIngrediant != OreType.NONE)
+        if (blueprint.m_ThirdIngrediant != BlockLoot.None)
         {
             amount = m_oreInventory.GetOreQuantity(blueprint.m_ThirdIngrediant);
             if (amount < blueprint.ThirdIngrediantAmount)

@@ -53,4 +53,43 @@ public partial class Scr_UI_GenerateToolPanel : MonoBehaviour
         m_SpadeToolIconParent.gameObject.SetActive(false);
         EnableSpadeIcons(false);
     }
+
+    public void EnableAxeIcons(bool enable)
+    {
+        EnableIcons(m_AxeToolIcons, ToolType.Axe, m_PlayerController.m_axe, enable);
+    }
+
+    public void EnablePickAxeIcons(bool enable)
+    {
+        EnableIcons(m_PickAxeToolIcons, ToolType.Pickaxe, m_PlayerController.m_pickaxe, enable);
+    }
+
+    public void EnableSpadeIcons(bool enable)
+    {
+        EnableIcons(m_SpadeToolIcons, ToolType.Spade, m_PlayerController.m_spade, enable);
+    }
+
+    /// <summary>
+    /// Each icon of the group, in order, takes the next stored tool of that type; it shows only
+    /// while enabled and held, and its toggle is on for the tool the player holds.
+    /// </summary>
+    void EnableIcons(ArrayList icons, ToolType toolType, Scr_Tool heldTool, bool enable)
+    {
+        int storedIndex = 0;
+        foreach (Transform icon in icons)
+        {
+            StoredTool stored = new StoredTool();
+            while (storedIndex < m_storedTools.Count && stored.tool == null)
+            {
+                StoredTool next = (StoredTool)m_storedTools[storedIndex++];
+                if (next.tool.ToolType == toolType)
+                {
+                    stored = next;
+                }
+            }
+            icon.GetComponent<Scr_ToolSlot>().Tool = stored.tool;
+            icon.gameObject.SetActive(enable && stored.quanity > 0);
+            icon.GetComponent<Toggle>().isOn = stored.tool != null && stored.tool == heldTool;
+        }
+    }
 }

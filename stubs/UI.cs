@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.UI: the widgets' state, nothing drawn. The host clicks a Button by
+// invoking onClick and flips a Toggle through isOn.
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public struct ColorBlock
+    {
+        public Color disabledColor;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+        public ColorBlock colors;
+        [SerializeField] Image m_image;
+
+        /// <summary>The target image, the Image on the same object unless another is set.</summary>
+        public Image image { get { return m_image != null ? m_image : GetComponent<Image>(); } set { m_image = value; } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick;
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged;
+        [SerializeField] bool m_isOn;
+
+        /// <summary>A change raises onValueChanged.</summary>
+        public bool isOn
+        {
+            get { return m_isOn; }
+            set
+            {
+                if (m_isOn == value) return;
+                m_isOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public float verticalNormalizedPosition;
+    }
+
+    public class Scrollbar : Selectable { }
+
+    public class GridLayoutGroup : Behaviour { }
+
+    public class Canvas : Behaviour
+    {
+        public static void ForceUpdateCanvases() { }
+    }
+}
