@@ -42,8 +42,8 @@ public class Host
                 Touch(TouchPhase.Moved, x + Number(words[3]), y + Number(words[4]));
                 Touch(TouchPhase.Ended, x + Number(words[3]), y + Number(words[4]));
                 break;
-            case "click" when words.Length == 2:
-                Click(words[1]);
+            case "click" when words.Length >= 2:
+                Click(line.Trim().Substring(6).Trim());
                 Frames(1);
                 break;
             case "key" when words.Length == 2 && (words[1] == "F1" || words[1] == "F2"):

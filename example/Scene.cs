@@ -15,7 +15,7 @@ public class Scene
     public const int BlockLayer = 8;
     public const int HandleLayer = 9;
     public const int LevelCount = 36;
-    const int Layers = 3, BlocksPerLayer = 4;
+    const int Layers = 5, BlocksPerLayer = 4;
 
     public Camera Camera;
     public Scr_DataController Data;
@@ -33,7 +33,6 @@ public class Scene
     /// <summary>Builds the scene inactive, then activates it, as the loader does.</summary>
     public static Scene Build(string dataPath)
     {
-        EngineLoop.Reset();
         Application.persistentDataPath = dataPath;
         var scene = new Scene();
         scene.Create();
@@ -364,7 +363,7 @@ public class Scene
                 tool.m_toolID = 10 * t + i;
                 tool.m_isFist = tool.m_isInvincible = i == 0;
                 tool.m_tapPower = tool.m_gatherAmount = i + 1;
-                tool.m_tapDurability = i == 0 ? 1 : 3 * i + 2;
+                tool.m_tapDurability = i == 0 ? 1 : 3 * i;
                 tool.m_iconSprite = Art(i == 0 ? "fist icon" : name + " icon");
                 tool.m_durabilityToolEvent.AddListener(bars[t].ToolDurabilityChange);
                 tool.m_durabilityToolEvent.AddListener(taps[t].Hit);

@@ -58,6 +58,7 @@ public class Scr_MoneyMaker : MonoBehaviour
         if(Advertisement.IsReady())
         {
             Advertisement.Show(zone, options);
+            StartCoroutine(WaitForAd());
         }
         else
         {   
