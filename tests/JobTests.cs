@@ -252,4 +252,183 @@ public class JobTests
         Assert.Equal(1, errors);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void J11_GooglePlay()
+    {
+        using var game = new Game(beforeStart: () => Social.RefuseSignIn = true);
+        int errors = 0;
+        game.Scene.PlayService.m_googlePlayError.AddListener(() => ++errors);
+        Assert.True(game.Scene.PlayService.CanceledLogin);
+        game.Run("click OptionTab", "click SignInButton");
+        Assert.Equal(1, errors);
+        Assert.True(game.Active("SignInButton"));
+        Social.RefuseSignIn = false;
+        game.Run("click SignInButton");
+        Assert.False(game.Active("SignInButton"));
+
+        game.Run("click OptionTab", "wait 1");
+        game.Scene.PlayService.FistHitCount = 9999;
+        game.Mine(game.Blocks()[0]);
+        Assert.Equal(100.0, Social.Progress["ACHIEVEMENT_ID_PICK_DREAMS"]);
+        game.Mine(GameObject.Find("CloudBlock 0-0").GetComponent<Scr_Block>());
+        Assert.Equal(1, PlayGamesPlatform.Instance.Steps["ACHIEVEMENT_ID_SKYWATCHER"]);
+        game.Run("click OptionTab", "click LeaderboardButton", "click AchievementsButton");
+        Assert.Equal(1, Social.Scores["LEADERBOARD_ID_MINERALS_LEVELS"]);
+        Assert.Contains("leaderboard shown: LEADERBOARD_ID_MINERALS_LEVELS best 1", game.Out.ToString());
+        Assert.Contains("achievements shown: ", game.Out.ToString());
+        for (int i = 0; i < 24; ++i) game.Scene.PlayService.BlockAchievement(null, 1);
+        Assert.Equal(1, PlayGamesPlatform.Instance.Steps["ACHIEVEMENT_ID_GOING_PLACES"]);
+    }
+
+    [Fact]
+    public void J12_SaveAndLoad()
+    {
+        using var game = new Game(seed: 6, beforeStart: () => Social.RefuseSignIn = true);
+        game.Run("wait 2", "click OptionTab", "click SoundSwitch", "click OptionTab", "wait 1");
+        foreach (Scr_Block b in game.Blocks()) game.Mine(b);
+        game.Run("wait 2");
+        Scr_Tool spade = game.Tool("Wood Spade");
+        game.Scene.Tools.AddTools(spade.GetComponent<Scr_ToolCraftBlueprint>(), 2);
+        game.Scene.Tools.OnToolEquip(spade);
+        game.Tap(game.Blocks().First(b => b.BlockType == BlockType.Soil));
+        int level = game.Scene.Levels.Level, stone = game.Scene.Ore.GetOreQuantity(BlockLoot.Stone);
+        int blocks = game.Scene.PlayService.RunningBlockDestoryedCount, punches = game.Scene.PlayService.FistHitCount;
+        Assert.True(level >= 1 && blocks > 0 && punches > 0);
+        game.Run("pause");
+        Assert.True(File.Exists(Path.Combine(game.Dir, "GameData.dat")));
+
+        game.Start(seed: 2);
+        game.Run("click OptionTab");
+        Assert.False(game.Find<Scr_ButtonSwitch>("SoundSwitch").ButtonState);
+        Assert.Equal(0f, Scr_SoundController.SoundEffectLevel);
+        Assert.Equal(level, game.Scene.Levels.Level);
+        Assert.True(game.Active("Level " + level));
+        Assert.Equal(stone, game.Scene.Ore.GetOreQuantity(BlockLoot.Stone));
+        spade = game.Tool("Wood Spade");
+        Assert.Same(spade, game.Scene.Player.m_spade);
+        Assert.Equal(2, game.Scene.Tools.CraftedTools[spade.m_toolID]);
+        Assert.True(game.Scene.Tools.HasCraftBefore(spade.GetComponent<Scr_ToolCraftBlueprint>()));
+        Assert.Equal(2, spade.CurrentDurability);
+        Assert.Equal(blocks, game.Scene.PlayService.RunningBlockDestoryedCount);
+        Assert.Equal(punches, game.Scene.PlayService.FistHitCount);
+        Assert.True(game.Scene.PlayService.CanceledLogin);
+        Assert.True(game.Scene.Tutorial.PlayTutorial);
+        Assert.DoesNotContain("signed in", game.Out.ToString().Split("sign-in refused")[1]);
+
+        game.Run("click DeleteSaveButton");
+        Assert.False(File.Exists(Path.Combine(game.Dir, "GameData.dat")));
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void J13_SoundSettings()
+    {
+        using var game = new Game();
+        var music = game.Find<AudioSource>("Music");
+        game.Run("click OptionTab", "click MusicSwitch");
+        Assert.False(music.isPlaying);
+        Assert.Equal(0f, Scr_SoundController.MusicEffectLevel);
+        Assert.True(GameObject.Find("MusicSwitch").transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(GameObject.Find("MusicSwitch").transform.GetChild(0).gameObject.activeSelf);
+        game.Run("click MusicSwitch");
+        Assert.True(music.isPlaying);
+        Assert.Equal(1f, music.volume);
+
+        game.Run("click SoundSwitch", "click OptionTab", "wait 2");
+        Assert.Contains("sound panelSlideDown sound volume 0\n", game.Out.ToString().Replace("\r", ""));
+        game.Tap(game.Blocks()[0]);
+        Assert.EndsWith("hit volume 0\n", game.Out.ToString().Replace("\r", ""));
+        game.Run("click OptionTab", "click SoundSwitch", "click OptionTab", "wait 1");
+        game.Tap(game.Blocks()[0]);
+        Assert.EndsWith("volume 0.6\n", game.Out.ToString().Replace("\r", ""));
+    }
+
+    [Fact]
+    public void J14_Tutorial()
+    {
+        using var game = new Game();
+        Assert.True(game.Active("BlockTapMessage"));
+        Assert.False(game.Find<Button>("AdvertButton").interactable);
+        game.Run("click AdvertAvoidanceButton");
+        Assert.Equal("No Tools Crafted!", game.Find<Scr_Message>("Message").m_title.text);
+
+        game.Scene.Ore.AddOre(BlockLoot.Wood, 3);
+        Assert.True(game.Active("GreyOut") && game.Active("CraftTabMessage"));
+        Assert.False(game.Find<Button>("OreTab").interactable);
+        Assert.False(game.Find<Scr_PointerBlockHit>("Player").enabled);
+        game.Run("click OreTab");
+        Assert.False(game.Active("OrePanel"));
+
+        game.Run("click CraftTab");
+        Assert.True(game.Active("AxeIconMessage"));
+        Assert.False(game.Find<Button>("PickAxeGridButton").interactable);
+        Assert.False(game.Find<Toggle>("Stone Axe Slot").interactable);
+        game.Run("click Wood Axe Slot");
+        Assert.True(game.Active("CraftButtonMessage"));
+        game.Run("click CraftButton");
+        Assert.True(game.Active("EquipButtonMessage"));
+        Assert.False(game.Find<Button>("TakeButton").interactable);
+        game.Run("click EquipButton");
+
+        Assert.False(game.Scene.Tutorial.PlayTutorial);
+        Assert.False(game.Active("GreyOut") || game.Active("EquipButtonMessage") || game.Active("AdvertAvoidanceButton"));
+        Assert.True(game.Find<Button>("AdvertButton").interactable && game.Find<Button>("OreTab").interactable);
+        Assert.Same(game.Tool("Wood Axe"), game.Scene.Player.m_axe);
+    }
+
+    [Fact]
+    public void J15_Panels()
+    {
+        using var game = new Game();
+        var pointer = game.Find<Scr_PointerBlockHit>("Player");
+        game.Run("click OreTab", "wait 0.6");
+        Assert.True(game.Active("OrePanel"));
+        Assert.False(pointer.enabled);
+        game.Run("click ToolTab");
+        Assert.True(game.Active("ToolPanel"));
+        Assert.False(game.Active("OrePanel"));
+        game.Run("click ToolTab", "wait 0.6");
+        Assert.False(game.Active("ToolPanel"));
+        Assert.True(pointer.enabled);
+        string sounds = game.Out.ToString();
+        Assert.True(sounds.IndexOf("panelSlideUp") < sounds.IndexOf("panelSwap") && sounds.IndexOf("panelSwap") < sounds.IndexOf("panelSlideDown"));
+        game.Run("click OptionTab", "wait 0.6");
+        Assert.True(game.Active("OptionPanel"));
+    }
+
+    [Fact]
+    public void J16_FAQ()
+    {
+        using var game = new Game();
+        game.Run("wait 2", "click OptionTab", "click FAQButton", "click OptionTab", "wait 1");
+        Assert.True(game.Active("BlocksTip") && game.Active("FreeOreTip"));
+        Scr_Block block = game.Blocks()[0];
+        game.Tap(block);
+        Assert.False(game.Active("BlocksTip") || game.Active("ToolsTip"));
+        Assert.Contains(" hit volume 0.6", game.Out.ToString());
+    }
+
+    [Fact]
+    public void J17_Scenery()
+    {
+        using var game = new Game(beforeStart: () => Screen.width = 1600);
+        Transform cloud = GameObject.Find("LeftCloud").transform, spawn = GameObject.Find("CloudSpawn").transform;
+        Scr_Block cloudBlock = cloud.GetComponentInChildren<Scr_Block>();
+        game.Mine(cloudBlock);
+        Assert.False(cloudBlock.gameObject.activeSelf);
+        float x = cloud.position.x;
+        game.Run("wait 1");
+        Assert.Equal(x + 2, cloud.position.x, 0.1f);
+        for (int i = 0; i < 1000 && cloud.position.x > spawn.position.x + 0.1f; ++i) Host.Frames(1);
+        Assert.Equal(spawn.position.x, cloud.position.x, 0.1f);
+        Assert.True(cloudBlock.gameObject.activeSelf);
+
+        Transform beam = GameObject.Find("RotatingSunbeam").transform;
+        Quaternion before = beam.rotation;
+        game.Run("wait 0.5");
+        Assert.NotEqual(before.z, beam.rotation.z);
+        Assert.Equal(2f, GameObject.Find("StaticSunbeam").transform.localScale.x);
+        Assert.Equal("50", game.Find<UnityEngine.UI.Text>("FpsValue").text);
+    }
 }
