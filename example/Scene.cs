@@ -435,12 +435,13 @@ public class Scene
         var parents = new RectTransform[3];
         for (int t = 0; t < 3; ++t)
         {
-            parents[t] = (RectTransform)Obj(TypeNames[t] + "Icons", tool.transform).transform;
+            parents[t] = (RectTransform)Obj(TypeNames[t] + "Icons", tool.transform, typeof(ToggleGroup)).transform;
             for (int i = 0; i < 3; ++i)
             {
                 var icon = Obj(TypeNames[t] + "Icon " + i, parents[t], typeof(Image), typeof(Toggle), typeof(Scr_ToolSlot));
                 icon.GetComponent<Image>().sprite = Art("tool slot");
                 var slot = icon.GetComponent<Scr_ToolSlot>();
+                icon.GetComponent<Toggle>().group = parents[t].GetComponent<ToggleGroup>();
                 icon.GetComponent<Toggle>().onValueChanged.AddListener(slot.OnToggleChange);
                 slot.m_toolIconSelectEvent.AddListener(Tools.OnToolEquip);
                 slot.m_toolAudioEvent.AddListener(i2 => panelAudio.PlayButtonClick());
@@ -537,7 +538,7 @@ public class Scene
         var axeSlots = new List<Toggle>();
         for (int t = 0; t < 3; ++t)
         {
-            var grid = Obj(TypeNames[t] + "Grid", craft.transform, typeof(GridLayoutGroup), typeof(Scr_UI_CraftGridRefresh));
+            var grid = Obj(TypeNames[t] + "Grid", craft.transform, typeof(GridLayoutGroup), typeof(ToggleGroup), typeof(Scr_UI_CraftGridRefresh));
             grid.GetComponent<Scr_UI_CraftGridRefresh>().m_craftPanel = panel;
             grids[t] = grid.GetComponent<GridLayoutGroup>();
             Transform group = Tools.transform.GetChild(t);
@@ -552,6 +553,7 @@ public class Scene
                 slot.m_craftPanel = panel;
                 slot.m_newCraftTool = newCraft;
                 var toggle = slotObject.GetComponent<Toggle>();
+                toggle.group = grid.GetComponent<ToggleGroup>();
                 toggle.onValueChanged.AddListener(slot.OnToggleChange);
                 if (t == 0)
                 {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI: the widgets' state, nothing drawn. The host clicks a Button by
 // invoking onClick and flips a Toggle through isOn.
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -46,8 +47,20 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged;
         [SerializeField] bool m_isOn;
+        [SerializeField] ToggleGroup m_group;
 
-        /// <summary>A change raises onValueChanged.</summary>
+        public ToggleGroup group
+        {
+            get { return m_group; }
+            set
+            {
+                m_group?.m_toggles.Remove(this);
+                m_group = value;
+                m_group?.m_toggles.Add(this);
+            }
+        }
+
+        /// <summary>A change raises onValueChanged; turning on turns the rest of its group off.</summary>
         public bool isOn
         {
             get { return m_isOn; }
@@ -55,9 +68,17 @@ namespace UnityEngine.UI
             {
                 if (m_isOn == value) return;
                 m_isOn = value;
+                if (value && m_group != null)
+                    foreach (Toggle other in m_group.m_toggles.ToArray()) if (other != this) other.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
+    }
+
+    /// <summary>Toggles of which at most one is on.</summary>
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly List<Toggle> m_toggles = new List<Toggle>();
     }
 
     public class ScrollRect : Behaviour
