@@ -129,9 +129,7 @@ namespace UnityEngine
         {
             foreach (BoxCollider2D c in Physics.AllActive<BoxCollider2D>())
             {
-                Bounds b = c.bounds;
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y)
-                    return c;
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Contains(point)) return c;
             }
             return null;
         }

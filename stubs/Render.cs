@@ -126,7 +126,6 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) { m_bools[name] = value; }
-        public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
 
         internal static void RunEvents()
         {

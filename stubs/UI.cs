@@ -30,10 +30,9 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public ColorBlock colors;
-        [SerializeField] Image m_image;
 
-        /// <summary>The target image, the Image on the same object unless another is set.</summary>
-        public Image image { get { return m_image != null ? m_image : GetComponent<Image>(); } set { m_image = value; } }
+        /// <summary>The target image: the Image on the same object.</summary>
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable
