@@ -53,8 +53,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return m_id; }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go) go.DestroyObject();
