@@ -589,13 +589,18 @@ public class Scene
 
         var overlay = Hidden(Obj("SunbeamOverlay", craft.transform.parent.parent, typeof(Scr_UI_GenerateSunbeamOverlay))).GetComponent<Scr_UI_GenerateSunbeamOverlay>();
         overlay.m_toolImage = Picture("ToolImage", overlay.transform, "");
+        var showTool = overlay.m_toolImage.gameObject.AddComponent<Scr_ShowTool>();
+        showTool.m_panelAudio = panelAudio;
+        var showClip = overlay.m_toolImage.gameObject.AddComponent<Animator>();
+        showClip.AddClip("Show", 0f, showTool.ShowTool);
+        showClip.AddClip("Show End", 1f, showTool.FinishShowTool);
         overlay.m_toolText = Label("ToolText", overlay.transform, "");
         overlay.m_equiptToolEvent.AddListener(Tools.OnToolEquip);
         overlay.m_equiptToolEvent.AddListener(t => Tutorial.CraftTutorialStep5());
         UnityAction close = () => { overlay.gameObject.SetActive(false); background.Rotate(false); background.Shrink(); };
         Press("EquipButton", overlay.transform, 300, 150, overlay.OnEquiptButtonPressed, close);
         Tutorial.m_takeButton = Press("TakeButton", overlay.transform, 500, 150, overlay.OnTakeButtonPressed, close);
-        panel.m_newToolCrafted.AddListener(b => overlay.gameObject.SetActive(true));
+        panel.m_newToolCrafted.AddListener(b => { overlay.gameObject.SetActive(true); showClip.SetTrigger("Show"); showClip.SetTrigger("Show End"); });
         panel.m_newToolCrafted.AddListener(overlay.GeneratePanel);
         panel.m_newToolCrafted.AddListener(b => { background.ShowSunbeams(); background.Grow(); background.Rotate(true); });
         panel.m_newToolCrafted.AddListener(PlayService.ToolAchievement);

@@ -81,12 +81,8 @@ public class Scr_PanelAudio : MonoBehaviour
         Scr_SoundController.SoundComponent.PlayOneShot(m_finishShowTool, m_finishShowToolVolume * Scr_SoundController.UIEffectLevel);
     }
 
-    /// <summary>
-    /// This plays the craft-tool clip and volume, the same as PlayCraftTool. m_newCraftTool and
-    /// m_newCraftToolVolume are not used here.
-    /// </summary>
     public void PlayNewCraftToolEvent()
     {
-        Scr_SoundController.SoundComponent.PlayOneShot(m_craftTool, m_craftToolVolume * Scr_SoundController.UIEffectLevel);
+        Scr_SoundController.SoundComponent.PlayOneShot(m_newCraftTool, m_newCraftToolVolume * Scr_SoundController.UIEffectLevel);
     }
 }

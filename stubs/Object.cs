@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, components and the scene hierarchy, as HOST.md describes.
+// Stand-in for the Unity engine: objects, components and the scene hierarchy, as README.md describes.
 // Written from the calls that src/ and example/ make; it draws nothing.
 using System;
 using System.Collections;

@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of shared/JOBS.md, through the example's scene, driven as a player does.</summary>
+/// <summary>One test a job, through the example's scene, driven as a player does.</summary>
 public class JobTests
 {
     static int InUse(object pool)
@@ -135,6 +135,8 @@ public class JobTests
         Assert.True(GameObject.Find("Wood Axe Slot").transform.GetChild(1).gameObject.activeSelf);
         Assert.False(GameObject.Find("Stone Axe Slot").transform.GetChild(1).gameObject.activeSelf);
         Assert.False(game.Find<Button>("CraftAllButton").interactable);
+        game.Run("wait 1");
+        Assert.EndsWith("sound showTool sound volume 0.5\nsound finishShowTool sound volume 0.5\n", game.Out.ToString().Replace("\r", ""));
 
         game.Run("click EquipButton");
         Assert.False(game.Active("SunbeamOverlay"));
@@ -153,6 +155,7 @@ public class JobTests
         Assert.False(game.Active("NewCraftIcon"));
         game.Scene.Ore.AddOre(BlockLoot.Wood, 2);
         Assert.True(game.Active("NewCraftIcon"));
+        Assert.EndsWith("sound newCraftTool sound volume 0.7\n", game.Out.ToString().Replace("\r", ""));
         game.Run("click CraftTab");
         Assert.True(game.Active("SpadeGrid"));
         Transform slot = GameObject.Find("Wood Spade Slot").transform;
