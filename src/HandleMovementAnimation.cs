@@ -26,9 +26,8 @@ public class HandleMovementAnimation : MonoBehaviour {
         if(m_enabled)
         {
             // With 4 sprites and a squared travel of 400, each sprite covers 100; a squared
-            // distance of 250 gives index 2. Reaching or overshooting the stop gives index Length,
-            // which is out of range.
-            int spriteIndex = (int) Mathf.Floor((m_handleStartPos - m_handleCollider.position).sqrMagnitude / m_handleMovementEp);
+            // distance of 250 gives index 2. Reaching or overshooting the stop keeps the last sprite.
+            int spriteIndex = Mathf.Min((int) Mathf.Floor((m_handleStartPos - m_handleCollider.position).sqrMagnitude / m_handleMovementEp), m_handleSprites.Length - 1);
             m_image.sprite = m_handleSprites[spriteIndex];
         }
     }

@@ -72,8 +72,8 @@ public class Scr_Block : MonoBehaviour {
             // if current block has decals and block hit point has being damage enough
             int hitPointsTaken = m_startingHitPoints - m_currentHitPoints;
             hitPointsTaken /= (m_decalIndex + 1); // so it will only apply new decals after enough damage
-            if ((hitPointsTaken >= m_startingHitPoints / m_decals.Length && m_decalIndex < m_decals.Length)
-                || m_currentHitPoints == (m_startingHitPoints - amount))
+            if (m_decalIndex < m_decals.Length && (hitPointsTaken >= m_startingHitPoints / m_decals.Length
+                || m_currentHitPoints == (m_startingHitPoints - amount)))
             {
                 m_renderer.material.SetTexture("_DetailAlbedoMap", m_decals[m_decalIndex]);
                 ++m_decalIndex;

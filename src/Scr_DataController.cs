@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System;
 using System.Collections.Generic;
@@ -214,67 +215,76 @@ public class Scr_DataController : MonoBehaviour {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/GameData.dat", FileMode.Open);
 
-            GameData data = (GameData)bf.Deserialize(file);
-
-            // sound setting
-            m_musicState.ButtonState = data.sound_musicFx;
-            m_fxState.ButtonState = data.sound_soundFX;
-
-            // level
-            m_levelController.Level = data.game_level;
-
-            // Ore Inventory
-            m_oreInventory.OreQuantitys = data.game_oreInventory;
-
-            // tool inventory tools
-            m_toolInventory.LoadCraftedTools(data.game_toolInventory);
-
-            // pass in uncraftedtools
-            m_toolInventory.LoadUncraftedTools(data.game_uncraftedTools);
-
-            // unviewedTools
-            m_toolInventory.LoadUnviewedTools(data.game_unviewedTools);
-
-            foreach (StoredTool stool in m_toolInventory.GetStoredTools())
+            try
             {
-                if (stool.tool.m_toolID == data.player_currentAxe)
+                GameData data = (GameData)bf.Deserialize(file);
+
+                // sound setting
+                m_musicState.ButtonState = data.sound_musicFx;
+                m_fxState.ButtonState = data.sound_soundFX;
+
+                // level
+                m_levelController.Level = data.game_level;
+
+                // Ore Inventory
+                m_oreInventory.OreQuantitys = data.game_oreInventory;
+
+                // tool inventory tools
+                m_toolInventory.LoadCraftedTools(data.game_toolInventory);
+
+                // pass in uncraftedtools
+                m_toolInventory.LoadUncraftedTools(data.game_uncraftedTools);
+
+                // unviewedTools
+                m_toolInventory.LoadUnviewedTools(data.game_unviewedTools);
+
+                foreach (StoredTool stool in m_toolInventory.GetStoredTools())
                 {
-                    axe = stool.tool;
+                    if (stool.tool.m_toolID == data.player_currentAxe)
+                    {
+                        axe = stool.tool;
+                    }
+                    else if (stool.tool.m_toolID == data.player_currentPickaxe)
+                    {
+                        pick = stool.tool;
+                    }
+                    else if (stool.tool.m_toolID == data.player_currentSpade)
+                    {
+                        spade = stool.tool;
+                    }
+                    // all the same objects, just updating there durabilitys
+                    stool.tool.CurrentDurability = data.game_toolDurability[stool.tool.m_toolID];
                 }
-                else if (stool.tool.m_toolID == data.player_currentPickaxe)
-                {
-                    pick = stool.tool;
-                }
-                else if (stool.tool.m_toolID == data.player_currentSpade)
-                {
-                    spade = stool.tool;
-                }
-                // all the same objects, just updating there durabilitys
-                stool.tool.CurrentDurability = data.game_toolDurability[stool.tool.m_toolID];
+
+                if(axe != null)
+                    axe.CurrentDurability = data.player_currentAxe_TapDurabilty;
+                if(pick != null)
+                    pick.CurrentDurability = data.player_currentPickaxe_TapDurabilty;
+                if (spade != null)
+                    spade.CurrentDurability = data.player_currentSpade_TapDurabilty;
+
+                // blocks destoryed
+                m_googlePlayServices.RunningBlockDestoryedCount = data.player_runningDestoryedBlockCount;
+                m_googlePlayServices.FistHitCount = data.player_blocks_punched;
+
+                // load tutorial
+                m_tutorial.PlayTutorial = data.play_tutorial;
+                m_tutorial.CurrentCraftTutorialStep = data.tutorial_craft_step;
+
+                // time since last play
+                m_TimeSinceLastPlay = DateTime.UtcNow - data.date;
+
+                // google play check
+                m_googlePlayServices.CanceledLogin = data.google_play_login_canceled;
             }
-
-            if(axe != null)
-                axe.CurrentDurability = data.player_currentAxe_TapDurabilty;
-            if(pick != null)
-                pick.CurrentDurability = data.player_currentPickaxe_TapDurabilty;
-            if (spade != null)
-                spade.CurrentDurability = data.player_currentSpade_TapDurabilty;
-
-            // blocks destoryed
-            m_googlePlayServices.RunningBlockDestoryedCount = data.player_runningDestoryedBlockCount;
-            m_googlePlayServices.FistHitCount = data.player_blocks_punched;
-
-            // load tutorial
-            m_tutorial.PlayTutorial = data.play_tutorial;
-            m_tutorial.CurrentCraftTutorialStep = data.tutorial_craft_step;
-
-            // time since last play
-            m_TimeSinceLastPlay = DateTime.UtcNow - data.date;
-
-            // google play check
-            m_googlePlayServices.CanceledLogin = data.google_play_login_canceled;
-
-            file.Close();
+            catch (SerializationException)
+            {
+                // A corrupt or cut-short save is skipped, and a fresh game starts.
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         // attaching default saved tools

@@ -60,7 +60,10 @@ public class Scr_GridSwapper : MonoBehaviour
 
     public void RefreshGrids()
     {
-        m_grids[m_default].gameObject.SetActive(true);
+        for(int i = 0; i < m_grids.Length; ++i)
+        {
+            m_grids[i].gameObject.SetActive(i == m_default);
+        }
         m_gridRefreshComponent[m_default].RefreshAvailableCraftIcons();
     }
 

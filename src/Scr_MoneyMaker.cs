@@ -55,7 +55,7 @@ public class Scr_MoneyMaker : MonoBehaviour
 
         // When no ad is ready, the error event fires at once, so each call ends in one of the
         // three events either way.
-        if(Advertisement.IsReady())
+        if(Advertisement.IsReady(zone))
         {
             Advertisement.Show(zone, options);
             StartCoroutine(WaitForAd());

@@ -77,13 +77,13 @@ public class MoveHandle : MonoBehaviour
         if(m_curState == HandleStates.HANDLE_PULL)
         {
             float scale = Screen.height / 600f;
-            // Moves 500 units per second scaled by height/600; with a 0.02 step on a 1200 pixel
+            // Moves 500 units per second scaled by height/600; with a 0.02 s frame on a 1200 pixel
             // screen that is 20 units per frame.
-            m_rectTransform.position = m_rectTransform.position + m_curVel * Time.fixedDeltaTime * 500 * scale;
+            m_rectTransform.position = m_rectTransform.position + m_curVel * Time.deltaTime * 500 * scale;
 
             // Stops once it is within one step of the stop point, and fires the pulled event
             // exactly once.
-            if((m_rectTransform.position - m_stopTransform.position).magnitude < Time.fixedDeltaTime * 500 * scale)
+            if((m_rectTransform.position - m_stopTransform.position).magnitude < Time.deltaTime * 500 * scale)
             {
                 m_curState = HandleStates.HANDLE_RELEASE;
                 m_handlePulledEvent.Invoke();

@@ -62,6 +62,7 @@ public class Scr_RandomLevel : MonoBehaviour
 
         foreach (Scr_Layer l in m_layers)
         {
+            currentWoodPerLayerNumber = 0;
             foreach (Scr_Block b in l.GetComponentsInChildren<Scr_Block>())
             {
                 // Lowers the keep chance by 0 to m_lessBlockPerLayerChance points for each block.
@@ -109,8 +110,8 @@ public class Scr_RandomLevel : MonoBehaviour
                 }
                 else
                 {
-                    // The wood counter is never reset between layers, so m_maxWoodPerLayerCount
-                    // caps wood for the whole level. It also grows for switched-off blocks.
+                    // The wood counter starts again for each layer, so m_maxWoodPerLayerCount caps
+                    // wood per layer. It also grows for switched-off blocks.
                     if (Random.Range(0, 101) <= m_woodChance && currentWoodPerLayerNumber < m_maxWoodPerLayerCount)
                     {
                         BlockSwap(b, m_prefabBlocks[4]);

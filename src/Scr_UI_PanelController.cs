@@ -146,6 +146,7 @@ public class Scr_UI_PanelController : MonoBehaviour
             panels[panelIndex].SetActive(false);
             m_animator.SetTrigger("Slide_Up");
             m_panelQuiteCloseEvent.Invoke(panelIndex);
+            activePanel = 10;
         }
         else
         {
@@ -170,6 +171,7 @@ public class Scr_UI_PanelController : MonoBehaviour
             {
                 panels[index].SetActive(false);
                 panels[panelIndex].SetActive(true);
+                activePanel = panelIndex;
             }
         }
     }

@@ -33,7 +33,7 @@ namespace UnityEngine.Advertisements
             Console.WriteLine("ads initialized, test mode " + testMode);
         }
 
-        public static bool IsReady() { return s_initialized && !NoAdReady; }
+        public static bool IsReady(string placementId) { return s_initialized && !NoAdReady; }
 
         public static void Show(string placementId, ShowOptions options)
         {

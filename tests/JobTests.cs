@@ -58,6 +58,13 @@ public class JobTests
         game.Run("wait 3");
         Assert.Equal(0, InUse(loot));
         Assert.Equal(0, InUse(debris));
+
+        Scr_Block bare = game.Blocks()[0];
+        (bare.m_decals, bare.m_startingHitPoints) = (new Texture[0], 9);
+        bare.ResetHitPoints();
+        int hits = game.Out.ToString().Split(" hit volume").Length;
+        game.Tap(bare);
+        Assert.Equal(hits + 1, game.Out.ToString().Split(" hit volume").Length);
     }
 
     [Fact]
@@ -80,6 +87,18 @@ public class JobTests
         game.Run("wait 2");
         Assert.All(next, b => Assert.Equal(b.transform.parent.GetSiblingIndex(), b.transform.position.y, 0.25f));
         Assert.False(game.Active("BlockTapMessage"));
+
+        foreach (Scr_RandomLevel random in game.Scene.Levels.GetComponentsInChildren<Scr_RandomLevel>(true))
+            (random.m_woodChance, random.m_blockStayOnChance, random.m_lessBlockPerLayerChance, random.m_minSoilLayer, random.m_maxSoilLayer) = (100, 100, 0, 0, 0);
+        int woodLayers = 0;
+        for (int i = 0; i < 10 && woodLayers < 2; ++i)
+        {
+            game.Scene.Levels.OnLevelComplete(game.Scene.Levels.GetComponentsInChildren<Scr_Level>().Single());
+            var wood = game.Blocks().Where(b => b.BlockType == BlockType.Wood).GroupBy(b => b.transform.parent).ToList();
+            Assert.All(wood, layer => Assert.Equal(2, layer.Count()));
+            woodLayers = wood.Count;
+        }
+        Assert.True(woodLayers >= 2);
     }
 
     [Fact]
@@ -300,6 +319,7 @@ public class JobTests
         Assert.True(level >= 1 && blocks > 0 && punches > 0);
         game.Run("pause");
         Assert.True(File.Exists(Path.Combine(game.Dir, "GameData.dat")));
+        byte[] saved = File.ReadAllBytes(Path.Combine(game.Dir, "GameData.dat"));
 
         game.Start(seed: 2);
         game.Run("click OptionTab");
@@ -322,6 +342,11 @@ public class JobTests
         game.Run("click DeleteSaveButton");
         Assert.False(File.Exists(Path.Combine(game.Dir, "GameData.dat")));
         Assert.True(Application.QuitRequested);
+
+        File.WriteAllBytes(Path.Combine(game.Dir, "GameData.dat"), saved[..(saved.Length / 2)]);
+        game.Start();
+        Assert.True(game.Active("Level 0"));
+        Assert.True(game.Scene.Tutorial.PlayTutorial);
     }
 
     [Fact]
@@ -398,6 +423,14 @@ public class JobTests
         Assert.True(sounds.IndexOf("panelSlideUp") < sounds.IndexOf("panelSwap") && sounds.IndexOf("panelSwap") < sounds.IndexOf("panelSlideDown"));
         game.Run("click OptionTab", "wait 0.6");
         Assert.True(game.Active("OptionPanel"));
+
+        var sheet = game.Find<Scr_UI_PanelController>("PanelSheet");
+        game.Run("click ToolTab", "wait 0.6");
+        sheet.OnClosePanelInvisbleAndQuite(1);
+        game.Run("wait 0.6");
+        Assert.False(game.Active("ToolPanel"));
+        sheet.ToolButtonClick(1);
+        Assert.True(game.Active("ToolPanel"));
     }
 
     [Fact]
