@@ -55,7 +55,7 @@ public class Scr_LootEmitter : MonoBehaviour
             particleObject.SetActive(true);
             particleObject.transform.position = gameObject.transform.position;
             particle.Velocity = velocity;
-            particle.TargetVelocity = m_target;
+            particle.TargetPosition = m_target;
             particle.Play();
         }
     }

@@ -16,7 +16,7 @@ public class Scr_LootParticleGather : MonoBehaviour
     int m_poolIndex;
 
     Vector3 m_velocity;
-    Vector3 m_targetVelocity;
+    Vector3 m_targetPosition;
 
     MeshFilter m_meshfliter;
     MeshRenderer m_meshRenderer;
@@ -32,12 +32,9 @@ public class Scr_LootParticleGather : MonoBehaviour
         set { m_velocity = value; }
     }
 
-    /// <summary>
-    /// This holds the target position, not a velocity.
-    /// </summary>
-    public Vector3 TargetVelocity
+    public Vector3 TargetPosition
     {
-        set { m_targetVelocity = value; }
+        set { m_targetPosition = value; }
     }
 
     public MeshFilter Meshfliter
@@ -61,7 +58,7 @@ public class Scr_LootParticleGather : MonoBehaviour
         
         m_poolIndex = 0;
         m_velocity = new Vector3();
-        m_targetVelocity = new Vector3();
+        m_targetPosition = new Vector3();
     }
 
     public void Play()
@@ -73,9 +70,9 @@ public class Scr_LootParticleGather : MonoBehaviour
     {
         // Stops once closer than one step length, m_speed * fixedDeltaTime. Example: speed 80 with
         // a 0.02 s step gives 1.6 units.
-        while((m_targetVelocity - transform.position).sqrMagnitude > (m_speed * Time.fixedDeltaTime) * (m_speed * Time.fixedDeltaTime))
+        while((m_targetPosition - transform.position).sqrMagnitude > (m_speed * Time.fixedDeltaTime) * (m_speed * Time.fixedDeltaTime))
         {
-            var desiredVelocity = (m_targetVelocity - transform.position).normalized;
+            var desiredVelocity = (m_targetPosition - transform.position).normalized;
             var steering = desiredVelocity - m_velocity;
             // Steering is divided by mass, then the whole vector is scaled by the step length, so
             // m_velocity is a per-step displacement, not a per-second rate.

@@ -151,9 +151,8 @@ public class Scr_OreSlotMachineEmitter : MonoBehaviour {
 			Vector3 v = new Vector3(Mathf.Cos(randAngle * Mathf.Deg2Rad), Mathf.Sin(randAngle * Mathf.Deg2Rad), 0);// unity vector reperesenting the angle
 
 			lp.Velocity = v;		// set random velocity
-            // A world position, not a velocity, is passed here: the OreTab point worked out in
-            // StartEmitter.
-            lp.TargetVelocity = m_target;
+            // The OreTab point worked out in StartEmitter.
+            lp.TargetPosition = m_target;
             lp.Play();                                                                                      // play it!
 
 			m_oreEmitSingleStarted.Invoke ();												// particle game started
