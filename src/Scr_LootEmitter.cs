@@ -30,14 +30,14 @@ public class Scr_LootEmitter : MonoBehaviour
 
         for(int i = 0; i < amount; ++i)
         {
-            // Random direction on the upper hemisphere. The azimuthal angle goes from straight up
+            // Random direction on the upper hemisphere. The polar angle goes from straight up
             // (0) to horizontal (π/2), so the unit vector always has y >= 0.
-            float polarAngle = Random.Range(0.0f, 2.0f * Mathf.PI);
-            float azimuthalAngle = Random.Range(0.0f, 0.5f * Mathf.PI);
+            float azimuthalAngle = Random.Range(0.0f, 2.0f * Mathf.PI);
+            float polarAngle = Random.Range(0.0f, 0.5f * Mathf.PI);
 
-            velocity.x = Mathf.Sin(azimuthalAngle) * Mathf.Cos(polarAngle);
-            velocity.y = Mathf.Cos(azimuthalAngle);
-            velocity.z = Mathf.Sin(azimuthalAngle) * Mathf.Sin(polarAngle);
+            velocity.x = Mathf.Sin(polarAngle) * Mathf.Cos(azimuthalAngle);
+            velocity.y = Mathf.Cos(polarAngle);
+            velocity.z = Mathf.Sin(polarAngle) * Mathf.Sin(azimuthalAngle);
 
             var particle = m_pool.AllocateParticle();
 
