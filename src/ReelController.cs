@@ -24,11 +24,10 @@ public class ReelController : MonoBehaviour
     public void StartReels()
     {
         m_slotMachineAudio = m_slotMachine.GetComponent<Scr_SlotMachineAudio>();
-        int t = (int)Mathf.Floor(m_sprites.Length / m_reels.Length);
         for (int i = 0; i < m_reels.Length; ++i)
         {
             
-            Reel reel = m_reels[i] as Reel;
+            Reel reel = m_reels[i];
             // Start index ranges over all sprites, so reels in one controller may show the same
             // result.
             reel.m_startIndex = UnityEngine.Random.Range(0, m_sprites.Length);

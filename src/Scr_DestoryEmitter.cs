@@ -22,8 +22,8 @@ public class Scr_DestoryEmitter : MonoBehaviour {
         for (int i = 0; i < amount + m_spawnAmount; ++i)
         {
             // algorthim for creating evenly distributed random direction
-            float t = Random.Range((float)0, 2 * Mathf.PI);
-            float u = Random.Range((float)0, -Mathf.PI);
+            float t = Random.Range(0.0f, 2 * Mathf.PI);
+            float u = Random.Range(0.0f, -Mathf.PI);
 
             tempDir.x = Mathf.Sin(u) * Mathf.Cos(t);
             tempDir.y = Mathf.Cos(u);

@@ -56,7 +56,7 @@ public class Scr_PointerBlockHit : MonoBehaviour {
                 //If the collider is within our block collection the component 
                 //from the hit block is grabed and sent to component to run code 
                 //for the player clicking the screen.
-                if (Physics.Raycast(Camera.main.ScreenPointToRay ((Vector3)Input.GetTouch (i).position), out m_rayHitInfo, Mathf.Infinity, 1 << m_blockCollisionLayer))
+                if (Physics.Raycast(Camera.main.ScreenPointToRay (Input.GetTouch (i).position), out m_rayHitInfo, Mathf.Infinity, 1 << m_blockCollisionLayer))
                 {
                     // Only touches that begin this frame count; holding or dragging does not
                     // repeat hits. An object on the block layer with no Scr_Block passes null to
