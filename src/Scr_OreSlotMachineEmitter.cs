@@ -72,9 +72,9 @@ public class Scr_OreSlotMachineEmitter : MonoBehaviour {
     /// Start the particle emittor, starts the particles using the types given
     /// Each point on the arrays are an particle to spawn
     /// </summary>
-    /// <param name="m_lootTypes">Types of the particles to spawn</param>
+    /// <param name="lootTypes">Types of the particles to spawn</param>
     /// <param name="quantitys">Qunatity of each type to spawn</param>
-	public void StartEmitter(List<int> m_lootTypes, List<int> quantitys)                // start spawing the filters
+	public void StartEmitter(List<int> lootTypes, List<int> quantitys)                // start spawing the filters
     {
         // fetch pos of the OreTab
         m_target = Camera.main.ScreenToWorldPoint(GameObject.Find("OreTab").gameObject.GetComponent<RectTransform>().position);
@@ -86,21 +86,21 @@ public class Scr_OreSlotMachineEmitter : MonoBehaviour {
         // The counter is reset per call. Starting a second emitter while one runs would mix both
         // counts and could end the wait early.
         m_emitFinishedCount = 0;
-        for (int i = 0; i < m_lootTypes.Count; i++)
+        for (int i = 0; i < lootTypes.Count; i++)
         {
             // Loot type and quantity index are both shifted by one here. For example, a loot type
             // of 0 with quantity index 1 adds BlockLoot 1 using m_quantitys[2] (15 if Fithteen sits
             // at 2). The ore is credited at once, before any particle arrives.
-            m_oreInv.AddOre((BlockLoot)(m_lootTypes[i] + 1), m_quantitys[quantitys[i] + 1]);                                                //add the ores to the player
+            m_oreInv.AddOre((BlockLoot)(lootTypes[i] + 1), m_quantitys[quantitys[i] + 1]);                                                //add the ores to the player
             // The mesh uses the unshifted loot type, while the count uses the same shifted
             // quantity as the inventory. Each stream starts 0.2 s after the previous one, so with
             // 3 types they start at 0, 0.2 and 0.4 s.
-            StartCoroutine(SpawnSingleLoot((BlockLoot)m_lootTypes[i], m_quantitys[quantitys[i] + 1], 0.2f * i));       //start the emittion
+            StartCoroutine(SpawnSingleLoot((BlockLoot)lootTypes[i], m_quantitys[quantitys[i] + 1], 0.2f * i));       //start the emittion
         }
 
         // Pass the number of streams, not particles. Each SpawnSingleLoot adds one to the counter
         // when its loop ends.
-        StartCoroutine(WaitingForEmittions(m_lootTypes.Count));     //wait fot all the emittions
+        StartCoroutine(WaitingForEmittions(lootTypes.Count));     //wait fot all the emittions
     }
 
 	/// <summary>
